@@ -1,0 +1,11 @@
+namespace GooglePlayGames.BasicApi
+{
+    /// <summary>
+    /// ReadCacheOrNetwork may return cached data; ReadNetworkOnly always goes to the server.
+    /// </summary>
+    public enum DataSource
+    {
+        ReadCacheOrNetwork,
+        ReadNetworkOnly,
+    }
+}

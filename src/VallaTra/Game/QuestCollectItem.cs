@@ -1,0 +1,42 @@
+using VallaTra.Game;
+using VallaTra.Sound;
+using UnityEngine;
+
+namespace VallaTra.Game
+{
+    /// <summary>
+    /// Pickup that counts one item when a Player-tagged collider enters, then hides itself.
+    /// </summary>
+    public class QuestCollectItem : MonoBehaviour
+    {
+        [SerializeField] private string itemName;
+        [SerializeField] private string soundOnCollect;
+        [SerializeField] private Color popupColor;
+
+        private PopupController popupController;
+
+        private void Start()
+        {
+            popupController = Object.FindObjectOfType<PopupController>();
+        }
+
+        private void OnTriggerEnter(Collider other)
+        {
+            // Contains matches any tag holding the word, not only the exact tag.
+            if (other.tag.Contains("Player"))
+            {
+                var component = GetComponent<IArrowTarget>();
+                if (component != null)
+                {
+                    // Deactivates its arrow target so the quest arrow skips this item.
+                    component.IsActive = false;
+                }
+
+                popupController.Show(transform.position, "+1", popupColor, 2, 0);
+                GameState.instance.GotItem(itemName);
+                SoundController.Instance.Play(soundOnCollect, 1, 1);
+                gameObject.SetActive(false);
+            }
+        }
+    }
+}

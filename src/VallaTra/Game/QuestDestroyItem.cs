@@ -1,0 +1,75 @@
+using System.Collections;
+using VallaTra.Sound;
+using UnityEngine;
+
+namespace VallaTra.Game
+{
+    /// <summary>
+    /// Item knocked away by a Destroyer-tagged collider: counts once, flies off, and hides after 3
+    /// s.
+    /// </summary>
+    public class QuestDestroyItem : MonoBehaviour
+    {
+        [SerializeField] private string itemName;
+        [SerializeField] private string soundOnCollect;
+        [SerializeField] private Color popupColor;
+
+        private PopupController popupController;
+        private bool destroyed;
+
+        [SerializeField] private bool showPopup = true;
+
+        private void Start()
+        {
+            popupController = Object.FindObjectOfType<PopupController>();
+            destroyed = false;
+        }
+
+        private void OnTriggerEnter(Collider other)
+        {
+            if (other.tag.Contains("Destroyer"))
+            {
+                // Guards against counting the item again while it is still flying and touching the
+                // Destroyer.
+                if (destroyed)
+                    return;
+
+                var component = GetComponent<IArrowTarget>();
+                if (component != null)
+                {
+                    component.IsActive = false;
+                }
+
+                if (showPopup)
+                {
+                    popupController.Show(transform.position, "+1", popupColor, 2, 0);
+                }
+
+                GameState.instance.GotItem(itemName);
+                SoundController.Instance.Play(soundOnCollect, 1, 1);
+
+                var rb = gameObject.AddComponent<Rigidbody>();
+                // 20-unit impulse away from a point 2 units above the destroyer.
+                rb.AddForce(((other.transform.position + Vector3.up * 2) - transform.position).normalized * 20,
+                    ForceMode.Impulse);
+
+                destroyed = true;
+                StartCoroutine(DestroyRigidbody(3, rb));
+            }
+        }
+
+        private IEnumerator DestroyRigidbody(float v, Rigidbody rb)
+        {
+            yield return new WaitForSeconds(v);
+            if (rb != null)
+            {
+                gameObject.SetActive(false);
+            }
+        }
+
+        private void OnDisable()
+        {
+            StopAllCoroutines();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using VallaTra.Data;
+using VallaTra.Utils;
+using VallaTra.World.Data;
+using VallaTra.Tutorial;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace VallaTra.Menu.Customization
+{
+    /// <summary>
+    /// Holds no fields or behaviour.
+    /// </summary>
+    public class CustomizationPhenotype : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,68 @@
+using VallaTra.Data;
+using VallaTra.Family;
+using VallaTra.Menu.Customization;
+using VallaTra.Menu.Upgrades;
+using VallaTra.Utils;
+using MalbersAnimations;
+using UnityEngine;
+
+namespace VallaTra.Skills
+{
+	/// <summary>
+	/// Applies a family member's skills and shop upgrades to its ConsortFamily and Animal
+	/// components.
+	/// </summary>
+	public class SkillUpgrade : MonoBehaviour
+	{
+		public SkillData.CharacterSkills skills;
+		private bool setuped;
+
+		public void Setup(SkillData.CharacterSkills skills)
+		{
+			// Guards against subscribing twice, and the flag is never cleared. After OnDisable
+			// unsubscribes, a later Setup call does not resubscribe.
+			if (setuped)
+			{
+				return;
+			}
+			this.skills = skills;
+			skills.SkillPointsChanged += SetupUpgrades;
+			SetupUpgrades();
+			setuped = true;
+			UpgradeController.Upgraded += SetupUpgrades;
+			GetComponent<CustomizationMate>().Setup(skills);
+		}
+
+		private void OnDisable()
+		{
+			if (skills != null)
+			{
+				skills.SkillPointsChanged -= SetupUpgrades;
+			}
+			UpgradeController.Upgraded -= SetupUpgrades;
+		}
+
+		private void SetupUpgrades()
+		{
+			ConsortFamily component = GetComponent<ConsortFamily>();
+			if (component == null)
+			{
+				// Adds the stats component on demand so members without one still get stats.
+				component = gameObject.AddComponent<ConsortFamily>();
+			}
+			UpgradeData upgradeData = Singleton<GameData>.Instance.upgradeData;
+			// Example: 2 life points and shop level 3 give 30 + 10 + 6 = 46 max health, and
+			// current health refills to that.
+			component.maxHealth = 30f + (float)skills.LifeSkillPoints * 5f + (float)upgradeData.GetUpgradeByName("lifeUpgradeName").CurrentUpgradeLevel * 2f;
+			component.health = component.maxHealth;
+			component.damage = 0.5f + (float)skills.AttackSkillPoints * 0.5f + (float)upgradeData.GetUpgradeByName("powerUpgrName").CurrentUpgradeLevel * 0.2f;
+			float num = (float)upgradeData.GetUpgradeByName("runnerUpgrName").CurrentUpgradeLevel * 0.1f;
+			Animal component2 = GetComponent<Animal>();
+			// The same speed offset goes to walk, trot and run, e.g. 3 energy points plus runner
+			// level 2 gives 0.6 + 0.2 = 0.8.
+			component2.walkSpeed.position = (float)skills.EnergySkillPoints * 0.2f + num;
+			component2.trotSpeed.position = (float)skills.EnergySkillPoints * 0.2f + num;
+			component2.runSpeed.position = (float)skills.EnergySkillPoints * 0.2f + num;
+		}
+	}
+}
