@@ -1,11 +1,7 @@
 using System;
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.Achievements;
 using GooglePlayGames.BasicApi.Events;
 using GooglePlayGames.BasicApi.Multiplayer;
-using GooglePlayGames.BasicApi.Nearby;
-using GooglePlayGames.BasicApi.SavedGame;
-using GooglePlayGames.BasicApi.Video;
 
 namespace GooglePlayGames
 {

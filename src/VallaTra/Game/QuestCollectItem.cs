@@ -1,6 +1,7 @@
 using VallaTra.Game;
 using VallaTra.Sound;
 using UnityEngine;
+using VallaTra.Data.Levels;
 
 namespace VallaTra.Game
 {

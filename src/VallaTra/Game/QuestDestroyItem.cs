@@ -1,6 +1,7 @@
 using System.Collections;
 using VallaTra.Sound;
 using UnityEngine;
+using VallaTra.Data.Levels;
 
 namespace VallaTra.Game
 {

@@ -1,3 +1,4 @@
+using VallaTra.Data.Levels;
 using UnityEngine;
 
 namespace VallaTra.Game

@@ -29,6 +29,7 @@ namespace VallaTra.Data.Levels
         private void OnScoresChanged(int newScores)
         {
             currentScores = newScores;
+            InfoChanged?.Invoke();
             // Uses >= so a jump past the target, e.g. 4 to 6 with needScores 5, still finishes;
             // with needScores 0 only a score change triggers it.
             if (newScores >= needScores)

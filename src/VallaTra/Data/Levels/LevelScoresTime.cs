@@ -33,6 +33,7 @@ namespace VallaTra.Data.Levels
         private void OnScoresChanged(int newScores)
         {
             currentScores = newScores;
+            InfoChanged?.Invoke();
             // Each change at or above the target calls LevelFinished again, so repeated calls must
             // be tolerated by the state.
             if (newScores >= needScores)

@@ -1,7 +1,5 @@
 using VallaTra.Data;
 using VallaTra.Utils;
-using VallaTra.World.Data;
-using VallaTra.Tutorial;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

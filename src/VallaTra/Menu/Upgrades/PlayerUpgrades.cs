@@ -3,7 +3,6 @@ namespace VallaTra.Menu.Upgrades {
     using UnityEngine;
     using MalbersAnimations;
     using VallaTra.Family;
-    using VallaTra.Character;
     using VallaTra.Game;
     using VallaTra.Skills;
     using System.Collections.Generic;

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+using VallaTra.Data;
+using VallaTra.Utils;
+
+namespace VallaTra.Game
+{
+    /// <summary>
+    /// The tutorial window, shown after the first-launch name and sex step. Closing it clears
+    /// CustomizationData.showTutorial and saves, so it shows once.
+    /// </summary>
+    public class Tutorial : MonoBehaviour
+    {
+        [SerializeField]
+        private GameObject tutorialWindow;
+        [SerializeField]
+        private Button closeButton;
+
+        void Start()
+        {
+            closeButton.onClick.AddListener(() =>
+            {
+                tutorialWindow.SetActive(false);
+                Singleton<GameData>.Instance.customiztionData.showTutorial = false;
+                Singleton<GameData>.Instance.saveData.Save();
+            });
+        }
+
+        public void StartTutorial()
+        {
+            if (Singleton<GameData>.Instance.customiztionData.showTutorial)
+            {
+                tutorialWindow.SetActive(true);
+            }
+        }
+    }
+}
