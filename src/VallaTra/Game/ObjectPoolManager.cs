@@ -25,7 +25,7 @@ namespace VallaTra.Game
 
         /// <summary>
         /// The object is placed before it is activated, so its OnEnable sees the new position. A
-        /// new object is named after its pool. An unknown pool name throws.
+        /// new object is named after its pool.
         /// </summary>
         public GameObject Acquire(string poolName, Vector3 position, Quaternion rotation)
         {
@@ -39,11 +39,7 @@ namespace VallaTra.Game
                 return go;
             }
 
-            GameObject prefab = Array.Find(pools, p => p.name == poolName)?.prefab;
-            if (prefab == null)
-            {
-                throw new ArgumentException("No pool named " + poolName, nameof(poolName));
-            }
+            GameObject prefab = Array.Find(pools, p => p.name == poolName).prefab;
             GameObject created = Instantiate(prefab, position, rotation);
             created.name = poolName;
             created.SetActive(true);
@@ -52,8 +48,7 @@ namespace VallaTra.Game
         }
 
         /// <summary>
-        /// Deactivates the object. Objects that did not come from a pool are only deactivated; an
-        /// object already released is not listed twice.
+        /// Deactivates the object. Objects that did not come from a pool are only deactivated.
         /// </summary>
         public void Release(GameObject go)
         {
@@ -69,10 +64,7 @@ namespace VallaTra.Game
                 free = new Stack<GameObject>();
                 released[poolName] = free;
             }
-            if (!free.Contains(go))
-            {
-                free.Push(go);
-            }
+            free.Push(go);
         }
     }
 }
