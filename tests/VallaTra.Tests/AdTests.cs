@@ -1,4 +1,4 @@
-using System.Reflection;
+using Example;
 using UnityEngine;
 using UnityEngine.UI;
 using Vallatra.Ad;
@@ -19,14 +19,13 @@ namespace VallaTra.Tests
         public void UpgradeShopRewardButtonPaysByEconomyLevel(int economyLevel, int paid)
         {
             World.Start();
-            GameData data = World.LoadGameData();
+            GameScene game = Scenes.BuildGame();
+            GameData data = game.gameData;
             data.upgradeData.GetUpgradeByName("economyUpgrName").CurrentUpgradeLevel = economyLevel;
-            Button open;
-            Button reward = BuildUpgradeShop(out open);
             Host.RunFrame();
-            open.onClick.Invoke();
+            game.upgradeOpenButton.onClick.Invoke();
 
-            reward.onClick.Invoke();
+            game.upgradeRewardButton.onClick.Invoke();
 
             Assert.Equal(paid, data.moneyData.Money);
         }
@@ -39,7 +38,7 @@ namespace VallaTra.Tests
             var go = new GameObject("Rewards");
             go.SetActive(false);
             var buttons = new[] { NewRewardButton("Video 1"), NewRewardButton("Video 2") };
-            Set(go.AddComponent<RewardController>(), "buttons", buttons);
+            Scenes.Set(go.AddComponent<RewardController>(), "buttons", buttons);
             go.SetActive(true);
             Host.RunFrame();
 
@@ -50,64 +49,11 @@ namespace VallaTra.Tests
             Assert.Equal(40, World.LoadGameData().moneyData.Money);
         }
 
-        // The shop as the scene holds it: a hidden panel with the entry container and the reward button.
-        private static Button BuildUpgradeShop(out Button open)
-        {
-            var panel = new GameObject("Upgrade Panel");
-            panel.SetActive(false);
-            var panelRect = panel.AddComponent<RectTransform>();
-            var container = new GameObject("Container");
-            container.transform.SetParent(panel.transform);
-            RewardVideoButton reward = NewRewardButton("Reward Video");
-            reward.transform.SetParent(panel.transform);
-
-            var element = new GameObject("Upgrade Element");
-            var entry = element.AddComponent<UpgradeElement>();
-            Set(entry, "avatar", element.AddComponent<Image>());
-            Set(entry, "priceText", Part<Text>(element, "Price"));
-            Set(entry, "buyButton", Part<Button>(element, "Buy"));
-            Set(entry, "nameText", Part<Text>(element, "Name"));
-            Set(entry, "descriptionText", Part<Text>(element, "Description"));
-            Set(entry, "indicatorContainer", Part<HorizontalLayoutGroup>(element, "Pips").transform);
-            var pip = new GameObject("Pip");
-            new GameObject("Enabled").transform.SetParent(pip.transform);
-            Set(entry, "indicatorPrefab", Host.KeepAsPrefab(pip));
-            Host.KeepAsPrefab(element);
-
-            var go = new GameObject("Upgrade Controller");
-            go.SetActive(false);
-            var shop = go.AddComponent<UpgradeController>();
-            open = new GameObject("Open").AddComponent<Button>();
-            Set(shop, "upgradeGameobject", panel);
-            Set(shop, "openButton", open);
-            Set(shop, "closeButton", new GameObject("Close").AddComponent<Button>());
-            Set(shop, "moneyText", new GameObject("Money").AddComponent<Text>());
-            Set(shop, "reward", reward);
-            Set(shop, "upgradeRect", panelRect);
-            Set(shop, "upgradePrefab", element);
-            Set(shop, "container", container.transform);
-            Set(shop, "time", go.AddComponent<GameTimeController>());
-            go.SetActive(true);
-            return reward.GetComponent<Button>();
-        }
-
-        private static T Part<T>(GameObject parent, string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go.AddComponent<T>();
-        }
-
         private static RewardVideoButton NewRewardButton(string name)
         {
             var go = new GameObject(name);
             go.AddComponent<Button>();
             return go.AddComponent<RewardVideoButton>();
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

@@ -37,9 +37,9 @@ namespace VallaTra.Tests
             var right = new GameObject("Right").AddComponent<Button>();
             var left = new GameObject("Left").AddComponent<Button>();
             var text = new GameObject("State").AddComponent<Text>();
-            Set(settings, "moveRightButton", right);
-            Set(settings, "moveLeftButton", left);
-            Set(settings, "textCurrentState", text);
+            Scenes.Set(settings, "moveRightButton", right);
+            Scenes.Set(settings, "moveLeftButton", left);
+            Scenes.Set(settings, "textCurrentState", text);
             go.SetActive(true);
             Host.RunFrame();
 
@@ -166,10 +166,10 @@ namespace VallaTra.Tests
             var model = new GameObject("Model").transform;
             var right = new GameObject("Right").AddComponent<EventTriggerCallbacks>();
             var left = new GameObject("Left").AddComponent<EventTriggerCallbacks>();
-            Set(rotation, "rotationObj", model);
-            Set(rotation, "rotationSpeed", 100f);
-            Set(rotation, "rightButton", right);
-            Set(rotation, "leftButton", left);
+            Scenes.Set(rotation, "rotationObj", model);
+            Scenes.Set(rotation, "rotationSpeed", 100f);
+            Scenes.Set(rotation, "rightButton", right);
+            Scenes.Set(rotation, "leftButton", left);
             go.SetActive(true);
             Host.RunFrame();
 
@@ -199,7 +199,7 @@ namespace VallaTra.Tests
             family.message = message.gameObject.AddComponent<GUITextFadeOut>();
             var consorts = go.AddComponent<LevelDependentSpawner>();
             consorts.spawnTime = 50;
-            Set(consorts, "consortName", "Wolf");
+            Scenes.Set(consorts, "consortName", "Wolf");
             go.SetActive(true);
             Host.RunFrame();
             Assert.Equal(1, consorts.maxObjectCount);
@@ -234,18 +234,5 @@ namespace VallaTra.Tests
             Host.RunFrame();
         }
 
-        private static void Set(object target, string field, object value)
-        {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new ArgumentException(field);
-        }
     }
 }
