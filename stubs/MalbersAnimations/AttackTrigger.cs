@@ -6,8 +6,8 @@ using VallaTra.Game;
 namespace MalbersAnimations
 {
     /// <summary>
-    /// On a trigger hit of an IDamagable other than its owner (the IDamagable in its own parents), deals the owner's
-    /// Animal.attackStrength and raises EnemyAttacked with what it hit.
+    /// On a trigger hit of an IDamagable's body (not another trigger, such as a food zone) other than its owner (the
+    /// IDamagable in its own parents), deals the owner's Animal.attackStrength and raises EnemyAttacked with what it hit.
     /// </summary>
     public class AttackTrigger : MonoBehaviour
     {
@@ -17,7 +17,7 @@ namespace MalbersAnimations
         {
             IDamagable owner = GetComponentInParent<IDamagable>();
             IDamagable enemy = other.GetComponentInParent<IDamagable>();
-            if (enemy == null || enemy == owner)
+            if (other.isTrigger || enemy == null || enemy == owner)
             {
                 return;
             }

@@ -13,40 +13,6 @@ namespace VallaTra.Tests
     /// </summary>
     public class GameTests
     {
-        /// <summary>
-        /// The game scene past its first launch and with no animals, run to its first frame.
-        /// </summary>
-        private static GameScene StartGame()
-        {
-            World.Start();
-            GameScene game = Scenes.BuildGame();
-            game.gameData.customiztionData.firstLaunch = false;
-            game.animals.maxObjectCount = 0;
-            Host.RunFrame();
-            return game;
-        }
-
-        /// <summary>
-        /// Makes the level of type T the only least-started one, walks to the first giver and accepts.
-        /// </summary>
-        private static void AcceptQuest<T>(GameScene game) where T : Level
-        {
-            foreach (Level level in game.gameData.levelData.levels)
-            {
-                level.startedTimes = level is T ? 0 : 1;
-            }
-            MoveTo(game.player, game.questGivers[0].transform.position);
-            MoveTo(game.player, Vector3.zero);
-            game.acceptButton.onClick.Invoke();
-            Host.RunFrame();
-        }
-
-        private static void MoveTo(Player player, Vector3 position)
-        {
-            player.transform.position = position;
-            Host.RunFrame();
-        }
-
         private static int Berries()
         {
             return UnityEngine.Object.FindObjectsOfType<QuestCollectItem>().Length;
@@ -56,21 +22,21 @@ namespace VallaTra.Tests
         {
             foreach (QuestCollectItem berry in UnityEngine.Object.FindObjectsOfType<QuestCollectItem>().Take(count))
             {
-                MoveTo(game.player, berry.transform.position);
+                World.MoveTo(game.player, berry.transform.position);
             }
-            MoveTo(game.player, Vector3.zero);
+            World.MoveTo(game.player, Vector3.zero);
         }
 
         [Fact]
         public void QuestIsOfferedAcceptedAndWon()
         {
-            GameScene game = StartGame();
+            GameScene game = World.StartGame();
             foreach (Level level in game.gameData.levelData.levels)
             {
                 level.startedTimes = level is LevelScores ? 0 : 1;
             }
 
-            MoveTo(game.player, game.questGivers[0].transform.position);
+            World.MoveTo(game.player, game.questGivers[0].transform.position);
             Assert.True(game.questProposalWindow.activeSelf);
             Assert.Equal("Show me how strong you are: knock things over and hunt to earn scores!", game.questText.text);
             Assert.Equal(0f, Time.timeScale);
@@ -100,15 +66,15 @@ namespace VallaTra.Tests
             Assert.True(game.questGivers.All(giver => giver.Active));
 
             // The next giver visit offers a quest again.
-            MoveTo(game.player, game.questGivers[0].transform.position);
+            World.MoveTo(game.player, game.questGivers[0].transform.position);
             Assert.True(game.questProposalWindow.activeSelf);
         }
 
         [Fact]
         public void TimedQuestIsLostWhenTimeIsUp()
         {
-            GameScene game = StartGame();
-            AcceptQuest<LevelScoresTime>(game);
+            GameScene game = World.StartGame();
+            World.AcceptQuest<LevelScoresTime>(game);
             Assert.Equal(30, Berries());
             Host.RunSeconds(60, 0.25f);
             Assert.True(game.levelTimerText.gameObject.activeSelf);
@@ -129,8 +95,8 @@ namespace VallaTra.Tests
         [Fact]
         public void QuestEndsOnceAndTheNextStartsAfresh()
         {
-            GameScene game = StartGame();
-            AcceptQuest<LevelScoresTime>(game);
+            GameScene game = World.StartGame();
+            World.AcceptQuest<LevelScoresTime>(game);
             CollectBerries(game, 2);
             Assert.Equal("Scores: 2/30", game.missionText.text);
 
@@ -151,7 +117,7 @@ namespace VallaTra.Tests
             Assert.False(game.loseWindow.activeSelf);
 
             // The next quest counts from 0, and the last quest's countdown does not end it.
-            AcceptQuest<LevelScores>(game);
+            World.AcceptQuest<LevelScores>(game);
             CollectBerries(game, 1);
             Assert.Equal("Scores: 1/5", game.missionText.text);
             Host.RunSeconds(125, 0.25f);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Example;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -95,13 +94,13 @@ namespace VallaTra.Tests
         [Fact]
         public void TimedQuestCountdownShowsMinutesAndSeconds()
         {
-            GameScene game = StartGame(0);
+            GameScene game = World.StartGame(0);
             foreach (VallaTra.Data.Levels.Level level in game.gameData.levelData.levels)
             {
                 level.startedTimes = level is VallaTra.Data.Levels.LevelScoresTime ? 0 : 1;
             }
-            MoveTo(game.player, game.questGivers[0].transform.position);
-            MoveTo(game.player, Vector3.zero);
+            World.MoveTo(game.player, game.questGivers[0].transform.position);
+            World.MoveTo(game.player, Vector3.zero);
             game.acceptButton.onClick.Invoke();
             Host.RunFrames(2);
 
@@ -115,7 +114,7 @@ namespace VallaTra.Tests
         [Fact]
         public void AnimalAttacksAtMostEveryTwoSecondsWithDamagePopups()
         {
-            GameScene game = StartGame(1);
+            GameScene game = World.StartGame(1);
             AnimalBot wolf = SpawnWolf(game);
             float health = game.player.Health;
 
@@ -140,7 +139,7 @@ namespace VallaTra.Tests
         [Fact]
         public void DeadAnimalReturnsToThePoolAndComesBackAlive()
         {
-            GameScene game = StartGame(1);
+            GameScene game = World.StartGame(1);
             AnimalBot wolf = SpawnWolf(game);
             game.animal.attackStrength = 10;
             wolf.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(game.player.transform.position + new Vector3(0, 0, 1.5f));
@@ -190,7 +189,7 @@ namespace VallaTra.Tests
         [Fact]
         public void NewConsortRecomputesPlayerStatsAndConsortSpawning()
         {
-            GameScene game = StartGame(0);
+            GameScene game = World.StartGame(0);
             var go = new GameObject("Family");
             go.SetActive(false);
             var family = go.AddComponent<FamilyController>();
@@ -212,26 +211,10 @@ namespace VallaTra.Tests
             Assert.Equal("You have a family now!", message.text);
         }
 
-        private static GameScene StartGame(int animals)
-        {
-            World.Start();
-            GameScene game = Scenes.BuildGame();
-            game.gameData.customiztionData.firstLaunch = false;
-            game.animals.maxObjectCount = animals;
-            Host.RunFrame();
-            return game;
-        }
-
         private static AnimalBot SpawnWolf(GameScene game)
         {
             Host.RunSeconds(3.5f);
             return UnityEngine.Object.FindObjectOfType<AnimalBot>();
-        }
-
-        private static void MoveTo(Player player, Vector3 position)
-        {
-            player.transform.position = position;
-            Host.RunFrame();
         }
 
     }
