@@ -40,12 +40,6 @@ namespace UnityEngine.AI
         public bool hasPath { get; private set; }
         public bool isOnNavMesh { get { return isActiveAndEnabled; } }
 
-        public Vector3 destination
-        {
-            get { return hasPath ? m_Destination : transform.position; }
-            set { SetDestination(value); }
-        }
-
         // Straight-line distance left to the destination; 0 without a path.
         public float remainingDistance
         {

@@ -41,11 +41,8 @@ namespace UnityEngine
 
         public static void Log(object message) { Runtime.Write(Text(message)); }
 
-        public static void LogWarning(object message) { Runtime.Write("Warning: " + Text(message)); }
-
         public static void LogError(object message) { Runtime.Write("Error: " + Text(message)); }
 
         public static void LogException(Exception exception) { Runtime.Write("Exception: " + exception); }
-
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true)]
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]

@@ -24,14 +24,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        protected void Remove(Delegate call)
-        {
-            if (listeners != null)
-            {
-                listeners.Remove(call);
-            }
-        }
-
         public void RemoveAllListeners()
         {
             listeners = null;
@@ -48,7 +40,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
 
         public void Invoke()
         {
@@ -63,7 +54,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
         public void Invoke(T0 arg0)
         {

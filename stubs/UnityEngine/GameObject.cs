@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         // On a root: the tree is out of the running scene (a prefab, or a copy being built).
         internal bool isPrefab;
-        internal bool dontDestroyOnLoad;
         // Being destroyed: counts as inactive while OnDisable/OnDestroy run.
         internal bool dying;
 
@@ -32,7 +31,6 @@ namespace UnityEngine
         public string tag { get; set; }
         public int layer { get; set; }
         public Transform transform { get { return m_Transform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
 
         public bool activeInHierarchy
@@ -70,8 +68,6 @@ namespace UnityEngine
                 Runtime.Refresh(this);
             }
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public T AddComponent<T>() where T : Component
         {

@@ -21,7 +21,7 @@ namespace UnityEngine
         // Raised first thing by Reset.
         public static event Action Resetting;
 
-        // Destroys every object (scene, prefabs, DontDestroyOnLoad; OnDisable/OnDestroy are sent), stops all
+        // Destroys every object (scene and prefabs; OnDisable/OnDestroy are sent), stops all
         // coroutines, forgets registered scenes, puts time back to 0 and timeScale to 1, clears the Resources cache,
         // the Log and Exceptions, and reloads PlayerPrefs from persistentDataPath on next use.
         public static void Reset()
@@ -71,14 +71,6 @@ namespace UnityEngine
 
         // What SceneManager.LoadSceneAsync(name) and LoadScene(name) build.
         public static void RegisterScene(string name, Action build) { Runtime.scenes[name] = build; }
-
-        // At once: destroys the objects of the running scene (not DontDestroyOnLoad ones, not prefabs) and builds
-        // the named scene; throws if none is registered under that name.
-        public static void LoadScene(string name)
-        {
-            Runtime.ProcessDestroys();
-            Runtime.LoadScene(name);
-        }
 
         // Takes the object (and its children) out of the running scene: no messages, not found by Find*, but
         // Instantiate copies it and Resources.Load<GameObject>(go.name) finds it. Components added after this get no

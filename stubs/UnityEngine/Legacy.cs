@@ -31,10 +31,6 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 center, float radius)
         {
         }
-
-        public static void DrawWireSphere(Vector3 center, float radius)
-        {
-        }
     }
 
     public class WWW

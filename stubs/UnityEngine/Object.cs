@@ -48,8 +48,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object x, Object y) { return !(x == y); }
 
-        public static implicit operator bool(Object o) { return !IsNull(o); }
-
         public override bool Equals(object other)
         {
             Object o = other as Object;
@@ -62,21 +60,6 @@ namespace UnityEngine
 
         // Takes effect at the end of the frame (or before the next frame when called between frames).
         public static void Destroy(Object obj) { Runtime.QueueDestroy(obj); }
-
-        public static void DestroyImmediate(Object obj) { Runtime.DestroyNow(obj); }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component)
-            {
-                go = ((Component)target).gameObject;
-            }
-            if (go != null)
-            {
-                go.transform.root.gameObject.dontDestroyOnLoad = true;
-            }
-        }
 
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -124,11 +107,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
         // Sends Awake and OnEnable if the class has them.
         public static ScriptableObject CreateInstance(Type type)
         {
@@ -151,16 +129,9 @@ namespace UnityEngine
         public Transform transform { get { return m_GameObject.transform; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
-        public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
-
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentInChildren<T>(includeInactive);
-        }
 
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
 

@@ -106,13 +106,9 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Mass = 1f;
         [SerializeField] private bool m_IsKinematic;
-        [SerializeField] private bool m_UseGravity = true;
 
         public float mass { get { return m_Mass; } set { m_Mass = value; } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-
-        // Kept, not applied (there is no ground to stop a fall).
-        public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
         public Vector3 velocity { get; set; }
 
         // Impulse: velocity += force / mass; Force: += force / mass * fixedDeltaTime; Acceleration: += force *
@@ -174,7 +170,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         // Pairs touching at the last step, keyed by the two colliders' ids (lower first).
         private static readonly Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]>();

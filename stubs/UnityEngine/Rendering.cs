@@ -13,42 +13,18 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        [SerializeField]
-        private int m_Width;
-
-        [SerializeField]
-        private int m_Height;
-
         public Texture()
         {
         }
 
         protected Texture(int width, int height)
         {
-            m_Width = width;
-            m_Height = height;
-        }
-
-        public virtual int width
-        {
-            get { return m_Width; }
-            set { m_Width = value; }
-        }
-
-        public virtual int height
-        {
-            get { return m_Height; }
-            set { m_Height = value; }
         }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D()
-        {
-        }
-
-        public Texture2D(int width, int height) : base(width, height)
         {
         }
 
@@ -105,9 +81,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
-        [SerializeField]
-        private Color m_Color = Color.white;
-
         public Material()
         {
         }
@@ -115,23 +88,10 @@ namespace UnityEngine
         public Material(Material source)
         {
             name = source.name;
-            m_Color = source.m_Color;
             foreach (KeyValuePair<string, Texture> pair in source.textures)
             {
                 textures[pair.Key] = pair.Value;
             }
-        }
-
-        public Color color
-        {
-            get { return m_Color; }
-            set { m_Color = value; }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
         }
 
         public void SetTexture(string name, Texture value)
@@ -180,31 +140,10 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField]
-        private bool m_Enabled = true;
-
-        [SerializeField]
         private Material[] m_Materials = new Material[0];
 
         // As Unity, reading material(s) first gives this renderer its own copies of the shared ones.
         private bool instanced;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-            set { SetFirst(value); }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = (Material[])value.Clone(); }
-        }
 
         public Material material
         {
@@ -273,20 +212,9 @@ namespace UnityEngine
         [SerializeField]
         private Vector3[] m_Positions = { Vector3.zero, Vector3.forward };
 
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { System.Array.Resize(ref m_Positions, value); }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             m_Positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
         }
     }
 

@@ -35,8 +35,6 @@ namespace UnityEngine
             return Load(path, typeof(T)) as T;
         }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         // Under AppContext.BaseDirectory/Resources: "<path>.json" is an asset of the class its "m_Script" names (else
         // the type asked for), filled by JsonUtility; "<path>.txt" (etc.) a TextAsset; else a GameObject kept with
         // Host.KeepAsPrefab under the path or its last part (or a component of it); else, for art types (GameObject, Sprite,
@@ -142,25 +140,6 @@ namespace UnityEngine
     // asset path, resolved by Resources.Load(path, fieldType).
     public static class JsonUtility
     {
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            using (JsonDocument doc = JsonDocument.Parse(json))
-            {
-                Fill(objectToOverwrite, doc.RootElement);
-            }
-        }
-
-        public static T FromJson<T>(string json)
-        {
-            if (typeof(Object).IsAssignableFrom(typeof(T)))
-            {
-                throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + typeof(T).Name + "'.");
-            }
-            object obj = Runtime.New(typeof(T));
-            FromJsonOverwrite(json, obj);
-            return (T)obj;
-        }
-
         internal static void Fill(object target, JsonElement json)
         {
             if (json.ValueKind != JsonValueKind.Object)

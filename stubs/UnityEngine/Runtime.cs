@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     internal static class Runtime
     {
-        // Every GameObject and component not yet destroyed, oldest first (scene, prefabs and DontDestroyOnLoad alike).
+        // Every GameObject and component not yet destroyed, oldest first (scene and prefabs alike).
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<string> log = new List<string>();
@@ -320,14 +320,14 @@ namespace UnityEngine
             }
         }
 
-        // Destroys the roots of the running scene (all: every object, prefabs and DontDestroyOnLoad ones too, and
+        // Destroys the roots of the running scene (all: every object, prefabs too, and
         // what their OnDestroy made).
         internal static void DestroyRoots(bool all)
         {
             for (int pass = 0; pass < (all ? 3 : 1); pass++)
             {
                 DestroyTrees(objects.FindAll(go => !go.destroyed && go.transform.parent == null
-                    && (all || (!go.isPrefab && !go.dontDestroyOnLoad))));
+                    && (all || !go.isPrefab)));
                 objects.RemoveAll(g => g.destroyed);
                 components.RemoveAll(x => x.destroyed);
             }

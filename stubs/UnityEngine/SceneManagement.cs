@@ -2,22 +2,10 @@
 // (Host.RegisterScene).
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        internal string m_Name;
-
-        public string name { get { return m_Name; } }
-    }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene()
-        {
-            return new Scene { m_Name = Runtime.activeScene };
-        }
-
         // progress 0.3, 0.6, 0.9 over the next three frames; on the fourth the current scene's objects are destroyed
-        // (not DontDestroyOnLoad ones, not prefabs), the registered builder runs and isDone turns true.
+        // (not prefabs), the registered builder runs and isDone turns true.
         // A name not registered is logged as an error and gives null.
         public static AsyncOperation LoadSceneAsync(string sceneName) { return Runtime.LoadSceneAsync(sceneName); }
     }

@@ -16,10 +16,7 @@ namespace UnityEngine
         internal static double unscaledTimeAsDouble { get { return m_UnscaledTime; } }
 
         internal static double timeAsDouble { get { return m_Time; } }
-        public static float unscaledTime { get { return (float)m_UnscaledTime; } }
 
-        // The simulated unscaled time since Host.Reset.
-        public static float realtimeSinceStartup { get { return (float)m_UnscaledTime; } }
         public static float timeScale { get { return m_TimeScale; } set { m_TimeScale = Math.Max(0f, value); } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
 

@@ -35,10 +35,8 @@ namespace UnityEngine
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
         public int childCount { get { return children.Count; } }
@@ -124,8 +122,6 @@ namespace UnityEngine
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 dir = worldPosition - position;
@@ -165,23 +161,14 @@ namespace UnityEngine
         }
     }
 
-    // Anchors and size are kept, not laid out; anchoredPosition is the local x/y.
+    // Anchors and size are kept, not laid out.
     public sealed class RectTransform : Transform
     {
-        [SerializeField] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-
         [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 
         [SerializeField] private Vector2 m_SizeDelta = new Vector2(100f, 100f);
 
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(localPosition.x, localPosition.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
     }
 }

@@ -27,42 +27,23 @@ namespace UnityEngine.UI
         [SerializeField]
         private string m_Text = "";
 
-        [SerializeField]
-        private int m_FontSize = 14;
-
         public virtual string text
         {
             get { return m_Text; }
             set { m_Text = value ?? ""; }
-        }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
         }
     }
 
     public class Image : MaskableGraphic
     {
         [SerializeField]
-        private Sprite m_Sprite;
-
-        [SerializeField]
         private float m_FillAmount = 1f;
 
         private Sprite m_OverrideSprite;
 
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
-
-        // Shown instead of sprite while set; reads back the sprite shown.
         public Sprite overrideSprite
         {
-            get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; }
+            get { return m_OverrideSprite; }
             set { m_OverrideSprite = value; }
         }
 
@@ -194,30 +175,12 @@ namespace UnityEngine.UI
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         [SerializeField]
-        private float m_Spacing;
-
-        [SerializeField]
         private bool m_ChildControlWidth = true;
-
-        [SerializeField]
-        private bool m_ChildControlHeight = true;
-
-        public float spacing
-        {
-            get { return m_Spacing; }
-            set { m_Spacing = value; }
-        }
 
         public bool childControlWidth
         {
             get { return m_ChildControlWidth; }
             set { m_ChildControlWidth = value; }
-        }
-
-        public bool childControlHeight
-        {
-            get { return m_ChildControlHeight; }
-            set { m_ChildControlHeight = value; }
         }
     }
 
