@@ -159,7 +159,7 @@ namespace VallaTra.Tests
         }
 
         [Fact]
-        public void FirstLaunchNameAndSexLeadIntoTheTutorialOnce()
+        public void FirstLaunchNameAndSexLeadIntoTheTutorialUntilItIsClosed()
         {
             string folder = World.Start();
             GameScene game = Scenes.BuildGame();
@@ -177,6 +177,15 @@ namespace VallaTra.Tests
             game.startGameButton.onClick.Invoke();
             Assert.False(game.nameMenu.activeSelf);
             Assert.Equal(1f, Time.timeScale);
+            Assert.True(game.tutorialWindow.activeSelf);
+
+            // Quit with the window open: the next start shows it again.
+            Application.Quit();
+            Host.Reset();
+            Host.SetPersistentDataPath(folder);
+            game = Scenes.BuildGame();
+            Host.RunFrames(2);
+            Assert.False(game.nameMenu.activeSelf);
             Assert.True(game.tutorialWindow.activeSelf);
 
             game.tutorialCloseButton.onClick.Invoke();

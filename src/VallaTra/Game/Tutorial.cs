@@ -7,7 +7,7 @@ namespace VallaTra.Game
 {
     /// <summary>
     /// The tutorial window, shown after the first-launch name and sex step. Closing it clears
-    /// CustomizationData.showTutorial and saves, so it shows once.
+    /// CustomizationData.showTutorial and saves; until then it shows again on each later start.
     /// </summary>
     public class Tutorial : MonoBehaviour
     {
@@ -24,6 +24,10 @@ namespace VallaTra.Game
                 Singleton<GameData>.Instance.customiztionData.showTutorial = false;
                 Singleton<GameData>.Instance.saveData.Save();
             });
+            if (!Singleton<GameData>.Instance.customiztionData.firstLaunch)
+            {
+                StartTutorial();
+            }
         }
 
         public void StartTutorial()
