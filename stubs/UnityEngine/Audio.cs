@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity's code): audio plays nothing; clips are blank placeholders of length 0.
+// Stand-in for the Unity engine (not Unity's code): audio plays nothing but a played sound is logged; clips are blank placeholders of length 0.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -21,6 +21,7 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
+            Runtime.Write("Sound: " + clip.name + (volumeScale == 1f ? "" : " at volume " + volumeScale.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)));
         }
     }
 

@@ -16,7 +16,7 @@ namespace VallaTra.Tests
     public class PlayTests
     {
         // Runs until the spawner has placed a living animal, then a frame for its Start.
-        private static AnimalBot NextWolf()
+        internal static AnimalBot NextWolf()
         {
             AnimalBot wolf = null;
             for (int i = 0; i < 600 && wolf == null; i++)

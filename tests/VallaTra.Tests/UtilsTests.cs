@@ -8,13 +8,14 @@ using VallaTra.Family;
 using VallaTra.Game;
 using VallaTra.Menu.Customization;
 using VallaTra.Menu.Settings;
+using VallaTra.Sound;
 using VallaTra.Utils;
 using Xunit;
 
 namespace VallaTra.Tests
 {
     /// <summary>
-    /// The game's utility classes through the scripts that use them: the sound toggle, pausing
+    /// The game's utility classes through the scripts that use them: the sound toggle and played sounds, pausing
     /// windows and their messages, the level countdown, animals' attack cooldown and pooling, the
     /// preview's turn buttons and the family list.
     /// </summary>
@@ -50,6 +51,17 @@ namespace VallaTra.Tests
             left.onClick.Invoke();
             Assert.Equal(afterLeft, text.text);
             Assert.Equal(afterLeft == "On" ? 1f : 0f, AudioListener.volume);
+        }
+
+        [Fact]
+        public void KillingAnAnimalPlaysItsSoundAndAnUnknownNamePlaysNothing()
+        {
+            GameScene game = World.BuildGame(1);
+            PlayTests.NextWolf().GetHit(game.player, 10);
+            Assert.Contains(Host.Log, line => line.StartsWith("Sound: hit2"));
+            int logged = Host.Log.Count;
+            SoundController.Instance.Play("roar");
+            Assert.Equal(logged, Host.Log.Count);
         }
 
         [Fact]
