@@ -123,6 +123,9 @@ public class MGA : MonoBehaviour
             }
             WaitingAd = false;
             AdCanBeShown = false;
+            ActionPayR = UnityEngine.Networking.UnityWebRequest.Get(RotatorGetCode);
+            ActionPayR.SendWebRequest();
+            AdStatus = 0;
         }
     }
 
@@ -149,7 +152,23 @@ public class MGA : MonoBehaviour
         }
 
        
+        if (AdStatus == 0 && ActionPayR.isDone)
+        {
+            CathData(ActionPayR.downloadHandler.text);
+        }
 
+        if (AdStatus == 2)
+        {
+            // The reply's token 1 is the picture's address and token 3 the click's.
+            AdBanner = new WWW(URLArray[1]);
+            AdStatus = 3;
+        }
+
+        if (AdStatus == 3 && AdBanner.isDone)
+        {
+            Banner = AdBanner.texture;
+            AdStatus = 4;
+        }
 
         // Cleared every frame, so a ShowAd request is acted on only by the next Update.
         WaitingAd = false;

@@ -23,7 +23,7 @@ namespace UnityEngine
 
         // Destroys every object (scene and prefabs; OnDisable/OnDestroy are sent), stops all
         // coroutines, forgets registered scenes, puts time back to 0 and timeScale to 1, clears the Resources cache,
-        // the Log and Exceptions, and reloads PlayerPrefs from persistentDataPath on next use.
+        // the Log and Exceptions and a pending GUI click, and reloads PlayerPrefs from persistentDataPath on next use.
         public static void Reset()
         {
             if (Resetting != null)
@@ -35,6 +35,7 @@ namespace UnityEngine
             Runtime.Clear();
             Runtime.ResetScenes();
             Physics.Reset();
+            GUI.click = null;
             Time.Reset();
             Resources.Clear();
             PlayerPrefs.Reload();
@@ -48,7 +49,7 @@ namespace UnityEngine
         }
 
         // One frame: time advances; pending Destroy; an async scene load steps; Start for components enabled since;
-        // Update; NavMeshAgents and Rigidbodies move; FrameUpdated; LateUpdate; trigger enter/exit; coroutines;
+        // Update; NavMeshAgents and Rigidbodies move; FrameUpdated; LateUpdate; OnGUI; trigger enter/exit; coroutines;
         // then pending Destroy.
         public static void RunFrame(float deltaTime = 1f / 60f) { Runtime.RunFrame(deltaTime); }
 
@@ -68,6 +69,10 @@ namespace UnityEngine
                 Runtime.RunFrame(deltaTime);
             }
         }
+
+        // A click at a point in GUI coordinates (pixels from the screen's top-left, as OnGUI's rects), taken by the
+        // next frame's OnGUI pass: the first GUI.Button whose rect holds it answers true.
+        public static void ClickGUI(Vector2 point) { GUI.click = point; }
 
         // What SceneManager.LoadSceneAsync(name) and LoadScene(name) build.
         public static void RegisterScene(string name, Action build) { Runtime.scenes[name] = build; }

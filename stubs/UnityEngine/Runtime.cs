@@ -202,6 +202,8 @@ namespace UnityEngine
             NavMeshAgent.Step(Time.deltaTime);
             Host.RaiseFrameUpdated(Time.deltaTime, Time.unscaledDeltaTime);
             SendToAll("LateUpdate", c => c.live && c.started);
+            SendToAll("OnGUI", c => c.live && c.started);
+            GUI.click = null;
             Physics.UpdateTriggers();
             Coroutine.StepAll();
             ProcessDestroys();
