@@ -158,6 +158,16 @@ namespace VallaTra.Tests
             Assert.Equal("15", game.scoresText.text);
         }
 
+        // The next start of the game scene on the save in folder, run to past its first frame.
+        private static GameScene StartAgain(string folder)
+        {
+            Host.Reset();
+            Host.SetPersistentDataPath(folder);
+            GameScene game = Scenes.BuildGame();
+            Host.RunFrames(2);
+            return game;
+        }
+
         [Fact]
         public void FirstLaunchNameAndSexLeadIntoTheTutorialUntilItIsClosed()
         {
@@ -181,10 +191,7 @@ namespace VallaTra.Tests
 
             // Quit with the window open: the next start shows it again.
             Application.Quit();
-            Host.Reset();
-            Host.SetPersistentDataPath(folder);
-            game = Scenes.BuildGame();
-            Host.RunFrames(2);
+            game = StartAgain(folder);
             Assert.False(game.nameMenu.activeSelf);
             Assert.True(game.tutorialWindow.activeSelf);
 
@@ -193,10 +200,7 @@ namespace VallaTra.Tests
             Assert.False(game.gameData.customiztionData.showTutorial);
 
             // The next start loads the save: no name step and no tutorial.
-            Host.Reset();
-            Host.SetPersistentDataPath(folder);
-            game = Scenes.BuildGame();
-            Host.RunFrames(2);
+            game = StartAgain(folder);
             Assert.False(game.nameMenu.activeSelf);
             Assert.False(game.tutorialWindow.activeSelf);
             Assert.False(game.gameData.customiztionData.showTutorial);
