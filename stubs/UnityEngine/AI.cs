@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (not Unity's code): navigation. The whole ground is walkable: a sampled point is
-// the point itself, and an agent walks straight at its destination.
+// Stand-in for the Unity engine (not Unity's code): navigation. The whole ground is walkable, of area 0: a sampled
+// point is the point itself where the area mask holds area 0, and an agent walks straight at its destination.
 using System;
 
 namespace UnityEngine.AI
@@ -17,8 +17,11 @@ namespace UnityEngine.AI
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition, distance = 0f, hit = true };
-            return true;
+            bool found = (areaMask & 1) != 0;
+            float nowhere = float.PositiveInfinity;
+            hit = found ? new NavMeshHit { position = sourcePosition, distance = 0f, hit = true }
+                : new NavMeshHit { position = new Vector3(nowhere, nowhere, nowhere), distance = nowhere, hit = false };
+            return found;
         }
     }
 

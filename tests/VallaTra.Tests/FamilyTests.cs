@@ -97,7 +97,7 @@ namespace VallaTra.Tests
             go.SetActive(false);
             go.AddComponent<Bot>();
             go.AddComponent<Animal>();
-            go.AddComponent<NavMeshAgent>();
+            go.AddComponent<NavMeshAgent>().stoppingDistance = 2;
             go.AddComponent<AnimalAIControl>();
             go.AddComponent<SkillUpgrade>();
             var mate = go.AddComponent<CustomizationMate>();
@@ -258,8 +258,9 @@ namespace VallaTra.Tests
             Host.RunSeconds(2);
             Assert.InRange(consort.position.z, 5f, 9f);
 
+            // It stops at its agent's stopping distance.
             Host.RunSeconds(5);
-            Assert.True(Vector3.Distance(consort.position, game.player.transform.position) < 1);
+            Assert.InRange(Vector3.Distance(consort.position, game.player.transform.position), 1.9f, 2f);
 
             // A wolf, taken as soon as it spawns, into the hero's bite.
             game.animals.maxObjectCount = 1;
@@ -284,6 +285,16 @@ namespace VallaTra.Tests
             game.player.transform.position = new Vector3(300, 0, 0);
             Host.RunSeconds(10);
             Assert.True(Vector3.Distance(consort.position, game.player.transform.position) < 6);
+
+            // Swimming off the NavMesh, it turns toward the hero and, after 2 s, swims the way it faces.
+            consort.GetComponent<NavMeshAgent>().enabled = false;
+            consort.GetComponent<Animal>().Swim = true;
+            consort.rotation = Quaternion.identity;
+            Vector3 swimFrom = consort.position;
+            game.player.transform.position = swimFrom + new Vector3(30, 0, 0);
+            Host.RunSeconds(6);
+            Vector3 swum = consort.position - swimFrom;
+            Assert.True(swum.x > 3 && swum.z > 0);
             Assert.Empty(Host.Exceptions);
         }
 

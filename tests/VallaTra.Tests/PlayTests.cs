@@ -248,6 +248,12 @@ namespace VallaTra.Tests
             // A level-up carries the XP left over onto the next level's bar (level 2 needs 150).
             game.gameState.AddXpToPlayer(110);
             Assert.Equal(10f / 150f, game.xpBar.anchorMax.x, 3);
+
+            // Hidden and shown again, it still follows the XP.
+            game.hud.gameObject.SetActive(false);
+            game.hud.gameObject.SetActive(true);
+            game.gameState.AddXpToPlayer(20);
+            Assert.Equal(30f / 150f, game.xpBar.anchorMax.x, 3);
         }
 
         [Fact]

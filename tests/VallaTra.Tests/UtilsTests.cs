@@ -167,6 +167,32 @@ namespace VallaTra.Tests
             Assert.Single(UnityEngine.Object.FindObjectsOfType<AnimalBot>(true));
         }
 
+        [Theory]
+        [InlineData(typeof(AnimalBot))]
+        [InlineData(typeof(AnimalBotPeasful))]
+        [InlineData(typeof(AnimalBotCoward))]
+        public void AnimalWandersOverGroundOfItsOwnLayer(Type kind)
+        {
+            // The ground on layer 8, and an animal of the kind, as its scene sets it, walking over it.
+            GameScene game = World.BuildGame(1);
+            GameObject.Find("Ground").layer = 8;
+            game.animals.raycastMask = game.animals.allowToSpawnMask = 1 << 8;
+            var go = new GameObject("Wolf");
+            go.SetActive(false);
+            World.Set(go.AddComponent(kind), "groundMask", (LayerMask)(1 << 8), "speed", 2f, "health", 3f);
+            go.AddComponent<Animator>();
+            go.AddComponent<Timer>();
+            go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            game.pool.pools[0].prefab = Host.KeepAsPrefab(go);
+            Host.RunSeconds(3.5f);
+
+            Transform animal = UnityEngine.Object.FindObjectOfType<AnimalBotBase>().transform;
+            Vector3 start = animal.position;
+            Host.RunSeconds(2);
+            Assert.True(float.IsFinite(animal.position.x) && float.IsFinite(animal.position.z));
+            Assert.NotEqual(start, animal.position);
+        }
+
         [Fact]
         public void PreviewTurnsWhileAnArrowIsHeld()
         {

@@ -56,6 +56,9 @@ namespace VallaTra.Family
             playerAttackTrigger2 = Game.GameState.instance.playerAttackTrigger2;
             playerAttackTrigger3 = Game.GameState.instance.playerAttackTrigger3;
 
+            // Read before SetState(Follow), which writes it back into agent.stoppingDistance; each
+            // later Follow switch restores it after the attack loop set it to 3.
+            stoppingDisst = agent.stoppingDistance;
             // Seeded with No so the SetState(Follow) below passes its "already in this state"
             // guard and runs the follow setup.
             currentState = State.No;
@@ -69,11 +72,6 @@ namespace VallaTra.Family
             playerAttackTrigger3.EnemyAttacked += FindEnemy;
 
             StartCoroutine(GoToPlayer());
-
-            // Read after SetState(Follow), so that first call writes the field's default into
-            // agent.stoppingDistance; from the next Follow switch onward it restores this captured
-            // value after the attack loop set it to 3.
-            stoppingDisst = agent.stoppingDistance;
         }
 
         /// <summary>
@@ -99,14 +97,33 @@ namespace VallaTra.Family
             }
         }
 
+        /// <summary>
+        /// Start does not run again, so a re-enable after it restores what OnDisable stopped: the
+        /// trigger subscriptions, the teleport loop, and following in place of a stopped attack.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (playerAttackTrigger1 == null)
+            {
+                return;
+            }
+            if (!IsDead)
+            {
+                SetState(State.Follow);
+            }
+            playerAttackTrigger1.EnemyAttacked += FindEnemy;
+            playerAttackTrigger2.EnemyAttacked += FindEnemy;
+            playerAttackTrigger3.EnemyAttacked += FindEnemy;
+            StartCoroutine(GoToPlayer());
+        }
+
         private void OnDisable()
         {
             playerAttackTrigger1.EnemyAttacked -= FindEnemy;
             playerAttackTrigger2.EnemyAttacked -= FindEnemy;
             playerAttackTrigger3.EnemyAttacked -= FindEnemy;
 
-            // Stops the teleport loop and any attack loop, so re-enabling does not resume them;
-            // Start does not run again.
+            // Stops the teleport loop and any attack loop; OnEnable starts them again.
             StopAllCoroutines();
         }
 
@@ -271,7 +288,7 @@ namespace VallaTra.Family
                     Vector3 dir = playerTransform.position - transform.position;
                     dir.y = 0;
                     transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(dir), 0.01f);
-                    transform.Translate(transform.forward * Time.deltaTime);
+                    transform.Translate(Vector3.forward * Time.deltaTime);
                 }
                 else if (dist < 5)
                 {

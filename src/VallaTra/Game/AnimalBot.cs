@@ -271,7 +271,7 @@ namespace VallaTra.Game
         /// <summary>
         /// Picks a random NavMesh point within range whose ground, seen from above, is on
         /// groundMask and not water. It tries once, then up to five more times. If none pass, it
-        /// returns the last sample anyway.
+        /// returns the last sample anyway, or its own position when that sample found no NavMesh.
         /// </summary>
         private Vector3 FindNewDestination(float range)
         {
@@ -280,7 +280,7 @@ namespace VallaTra.Game
             Vector3 rndPosition = UnityEngine.Random.onUnitSphere * range;
             rndPosition += transform.position;
             NavMeshHit hit;
-            NavMesh.SamplePosition(rndPosition, out hit, range, groundMask);
+            NavMesh.SamplePosition(rndPosition, out hit, range, NavMesh.AllAreas);
 
             // Casts down from height 60 over 200 units, so surfaces between y 60 and y -140 are
             // found. Triggers are ignored so volumes do not hide the ground.
@@ -302,7 +302,7 @@ namespace VallaTra.Game
             {
                 rndPosition = UnityEngine.Random.onUnitSphere * range;
                 rndPosition += transform.position;
-                NavMesh.SamplePosition(rndPosition, out hit, range, groundMask);
+                NavMesh.SamplePosition(rndPosition, out hit, range, NavMesh.AllAreas);
                 if (Physics.Raycast(new Vector3(hit.position.x, 60f, hit.position.z), Vector3.down,
                     out hitResult, 200f, groundAndWaterMask, QueryTriggerInteraction.Ignore))
                 {
@@ -316,7 +316,7 @@ namespace VallaTra.Game
             }
 
 
-            return hit.position;
+            return hit.hit ? hit.position : transform.position;
 
         }
 

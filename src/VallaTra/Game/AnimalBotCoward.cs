@@ -258,14 +258,14 @@ namespace VallaTra.Game
         /// <summary>
         /// Same sampling as the wander search: a random NavMesh point checked by a downward raycast
         /// to lie on ground rather than water. It makes one try plus five retries and falls back to
-        /// the last sample.
+        /// the last sample, or to its own position when that sample found no NavMesh.
         /// </summary>
         private Vector3 FindNewDestination(float range)
         {
             Vector3 rndPosition = UnityEngine.Random.onUnitSphere * range;
             rndPosition += transform.position;
             NavMeshHit hit;
-            NavMesh.SamplePosition(rndPosition, out hit, range, groundMask);
+            NavMesh.SamplePosition(rndPosition, out hit, range, NavMesh.AllAreas);
             
           if(Physics.Raycast(new Vector3(hit.position.x, 60f, hit.position.z), Vector3.down,
                 out RaycastHit hitResult, 200f, groundAndWaterMask, QueryTriggerInteraction.Ignore))
@@ -284,7 +284,7 @@ namespace VallaTra.Game
             {
                 rndPosition = UnityEngine.Random.onUnitSphere * range;
                 rndPosition += transform.position;
-                NavMesh.SamplePosition(rndPosition, out hit, range, groundMask);
+                NavMesh.SamplePosition(rndPosition, out hit, range, NavMesh.AllAreas);
                 if (Physics.Raycast(new Vector3(hit.position.x, 60f, hit.position.z), Vector3.down,
                     out hitResult, 200f, groundAndWaterMask, QueryTriggerInteraction.Ignore))
                 {
@@ -298,7 +298,7 @@ namespace VallaTra.Game
             }
 
                 
-            return hit.position;
+            return hit.hit ? hit.position : transform.position;
             
         }
 

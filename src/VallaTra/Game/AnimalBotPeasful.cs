@@ -106,7 +106,8 @@ namespace VallaTra.Game
             // At most one attack every 2 seconds. CanAttack resets the timer each time it
             // succeeds.
             timerAttack.Cooldown = 2f;
-            // OnEnable sets this back to null, so the bot only targets whoever hits it.
+            // Start runs after OnEnable, so on a first life this is set; GetHit still replaces it
+            // with whoever hits the bot first, so the bot only targets its attacker.
             enemy = FindObjectOfType<Player>();
 
             // Combined mask so one downward raycast can detect both ground and water.
@@ -260,14 +261,15 @@ namespace VallaTra.Game
 
         /// <summary>
         /// Random NavMesh point within range whose surface, checked from above, is ground rather
-        /// than water. It makes one try plus five retries and falls back to the last sample.
+        /// than water. It makes one try plus five retries and falls back to the last sample, or to
+        /// its own position when that sample found no NavMesh.
         /// </summary>
         private Vector3 FindNewDestination(float range)
         {
             Vector3 rndPosition = UnityEngine.Random.onUnitSphere * range;
             rndPosition += transform.position;
             NavMeshHit hit;
-            NavMesh.SamplePosition(rndPosition, out hit, range, groundMask);
+            NavMesh.SamplePosition(rndPosition, out hit, range, NavMesh.AllAreas);
             
           // Casts down from height 60 over 200 units, ignoring triggers.
           if(Physics.Raycast(new Vector3(hit.position.x, 60f, hit.position.z), Vector3.down,
@@ -287,7 +289,7 @@ namespace VallaTra.Game
             {
                 rndPosition = UnityEngine.Random.onUnitSphere * range;
                 rndPosition += transform.position;
-                NavMesh.SamplePosition(rndPosition, out hit, range, groundMask);
+                NavMesh.SamplePosition(rndPosition, out hit, range, NavMesh.AllAreas);
                 if (Physics.Raycast(new Vector3(hit.position.x, 60f, hit.position.z), Vector3.down,
                     out hitResult, 200f, groundAndWaterMask, QueryTriggerInteraction.Ignore))
                 {
@@ -301,7 +303,7 @@ namespace VallaTra.Game
             }
 
                 
-            return hit.position;
+            return hit.hit ? hit.position : transform.position;
             
         }
 
@@ -329,7 +331,7 @@ namespace VallaTra.Game
         {
             if (!Dead)
             {
-                if (enemy == null)
+                if (enemy == null || !currentAgressiveness)
                     enemy = damager;
 
                 CurrHealth -= damage;

@@ -44,13 +44,14 @@ namespace VallaTra.Game
                 rb = other.gameObject.AddComponent<Rigidbody>();
                 // A heavy mass stops the impulse from flinging light props far.
                 rb.mass = 50f;
+                // Only an added body is removed, after 3 seconds, so the prop stops simulating
+                // physics; a prop's own body stays.
+                StartCoroutine(DestroyRigidbody(3, rb));
             }
 
             // Aiming 2 units above the prop lifts it upward as well as away.
             rb.AddForce((other.transform.position + Vector3.up * 2 - transform.position).normalized * explosionForce, ForceMode.Impulse);
             SoundController.Instance.Play(Sounds[Random.Range(0, Sounds.Length)], Random.Range(0.8f, 1.2f), Random.Range(0.8f, 1.2f));
-            // The added body is removed after 3 seconds so the prop stops simulating physics.
-            StartCoroutine(DestroyRigidbody(3, rb));
         }
 
         private IEnumerator DestroyRigidbody(float v, Rigidbody rb)

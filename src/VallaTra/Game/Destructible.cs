@@ -13,6 +13,7 @@ namespace VallaTra.Game
         private string fxName;
 
         private Rigidbody rb;
+        private bool rbAdded;
         private bool destroyed;
 
         public Transform Position
@@ -45,6 +46,7 @@ namespace VallaTra.Game
             {
                 rb = gameObject.AddComponent<Rigidbody>();
                 rb.mass = 50f;
+                rbAdded = true;
             }
 
             // Points and the effect come only on the first hit; later hits only push the object
@@ -62,8 +64,8 @@ namespace VallaTra.Game
             }
             else
             {
-                // Each hit starts its own timer, and the first to end removes the body even if
-                // later hits pushed it.
+                // Each hit starts its own timer, and the first to end removes an added body even
+                // if later hits pushed it.
                 StartCoroutine(ResetObject(5f, null));
             }
 
@@ -81,7 +83,8 @@ namespace VallaTra.Game
                 // The effect goes back to the pool, not destroyed, so it can be reused.
                 ObjectPoolManager.Instance.Release(fx);
             }
-            if (rb != null)
+            // Only a body added here is removed; the object's own body stays.
+            if (rb != null && rbAdded)
             {
                 Destroy(rb);
             }

@@ -36,6 +36,8 @@ namespace VallaTra.Game
 
         private Level level;
         private SkillData.CharacterSkills playerSkill;
+        private Color foodTextColor;
+        private Color coinsTextColor;
 
         public SkillData.CharacterSkills PlayerSkills
         {
@@ -54,6 +56,13 @@ namespace VallaTra.Game
         }
 
 
+        private void Awake()
+        {
+            // The colours each green flash returns to, read before any tween has run.
+            foodTextColor = foodText.color;
+            coinsTextColor = coinsText.color;
+        }
+
         private void Start()
         {
             ChangeCoinsText();
@@ -62,10 +71,6 @@ namespace VallaTra.Game
             ChangeHealthBar();
             levelTimerText.gameObject.SetActive(false);
 
-            GameState.instance.BotKill += ChangeLevelTextState;
-            GameState.instance.LevelScoresChanged += Instance_LevelScoresChanged;
-
-            PlayerSkills.XpChanged += ChangeXpBar;
             ChangeXpBar();
         }
 
@@ -97,22 +102,25 @@ namespace VallaTra.Game
 
         private void OnEnable()
         {
-            // Money, food, health and energy subscribe on enable, while xp and game-state events
-            // subscribe in Start; both sets are removed in OnDisable.
+            // Every handler subscribes on enable and is removed in OnDisable, so a re-enabled HUD
+            // follows all of them again.
             Singleton<GameData>.Instance.moneyData.MoneyChanged += ChangeCoinsText;
 
             Singleton<GameData>.Instance.moneyData.FoodChanged += ChangeFoodText;
 
             player.HealthChanged += ChangeHealthBar;
             player.EnergyChanged += ChangeEnergyBar;
+
+            GameState.instance.BotKill += ChangeLevelTextState;
+            GameState.instance.LevelScoresChanged += Instance_LevelScoresChanged;
+
+            PlayerSkills.XpChanged += ChangeXpBar;
         }
 
         private void ChangeFoodText()
         {
             foodText.text = Singleton<GameData>.Instance.moneyData.Food.ToString();
-            // The colour is read when the text changes, so a change during a running tween keeps
-            // green as the colour to return to.
-            var startColor = foodText.color;
+            var startColor = foodTextColor;
             foodText.DOColor(Color.green, 0.3f).OnComplete(() =>
             {
                 foodText.DOColor(startColor, 0.3f);
@@ -182,7 +190,7 @@ namespace VallaTra.Game
         private void ChangeCoinsText()
         {
             coinsText.text = Singleton<GameData>.Instance.moneyData.Money.ToString();
-            var startColor = coinsText.color;
+            var startColor = coinsTextColor;
             coinsText.DOColor(Color.green, 0.3f).OnComplete(() =>
             {
                 coinsText.DOColor(startColor, 0.3f);

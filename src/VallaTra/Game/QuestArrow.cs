@@ -45,6 +45,8 @@ namespace VallaTra.Game
 
             if (targets.Count > 0)
             {
+                // The loops of an earlier call end here, so only this call's pair runs.
+                StopAllCoroutines();
                 currentTarget = CalculateTarget();
                 // Cleared first so a call that finds no active target leaves the recalculate loop
                 // ended.

@@ -82,6 +82,26 @@ namespace VallaTra.Game
             }
         }
 
+        /// <summary>
+        /// Start does not run again, so a re-enable after it restores what OnDisable stopped: the
+        /// trigger subscriptions, the teleport loop, and following in place of a stopped attack.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (playerAttackTrigger1 == null)
+            {
+                return;
+            }
+            if (!IsDead)
+            {
+                SetState(State.Follow);
+            }
+            playerAttackTrigger1.EnemyAttacked += FindEnemy;
+            playerAttackTrigger2.EnemyAttacked += FindEnemy;
+            playerAttackTrigger3.EnemyAttacked += FindEnemy;
+            StartCoroutine(GoToPlayer());
+        }
+
         private void OnDisable()
         {
             // Unsubscribes from the shared player triggers so a disabled companion receives no

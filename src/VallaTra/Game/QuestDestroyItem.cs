@@ -50,8 +50,9 @@ namespace VallaTra.Game
                 SoundController.Instance.Play(soundOnCollect, 1, 1);
 
                 var rb = gameObject.AddComponent<Rigidbody>();
-                // 20-unit impulse away from a point 2 units above the destroyer.
-                rb.AddForce(((other.transform.position + Vector3.up * 2) - transform.position).normalized * 20,
+                // 20-unit impulse from the destroyer toward a point 2 units above the item, so it
+                // flies away and up.
+                rb.AddForce(((transform.position + Vector3.up * 2) - other.transform.position).normalized * 20,
                     ForceMode.Impulse);
 
                 destroyed = true;
