@@ -103,11 +103,11 @@ public class MGA : MonoBehaviour
 
     public static void Initilize()
     {
-        // The upper bound is exclusive, so each added code is equally likely; with none added this
-        // yields 0.
+        // The upper bound is exclusive, so each added code is equally likely; with none added
+        // there is nothing to request.
         NetsChoisen = Random.Range(0, NetsAdded);
 
-        if (WaitingAd == true)
+        if (WaitingAd == true && NetsAdded > 0)
         {
 
             URLArray = AllNetworks[NetsChoisen].Split("\""[0]);

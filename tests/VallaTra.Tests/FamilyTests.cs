@@ -180,6 +180,12 @@ namespace VallaTra.Tests
             GameScene game = StartGame(out Family f, level: 2, points: 1);
             Assert.Equal(20f, game.player.MaxHealth);
             Assert.Equal(0.5f, Consort().damage);
+            // Put away and back, the hero and the consort still take their points.
+            foreach (GameObject body in new[] { game.player.gameObject, Consort().gameObject })
+            {
+                body.SetActive(false);
+                body.SetActive(true);
+            }
             Click(f.open);
 
             Click(RowOf(f, 0).addLifeSkillBtn);

@@ -139,8 +139,8 @@ namespace VallaTra.Skills {
             public int CurrentXp { get => currentXp; }
 
             /// <summary>
-            /// Within the table, level 5 needs LevelXpTable[5] = 290. Past it, the cost grows by
-            /// 6900 per level: level 21 needs 6900 and level 22 needs 13800.
+            /// Within the table, level 5 needs LevelXpTable[5] = 390. Past it, the cost grows by
+            /// 6900 per level: level 20 needs 6900 and level 21 needs 13800.
             /// </summary>
             public int NeedXpForLevelUp { get
                 {
@@ -151,7 +151,7 @@ namespace VallaTra.Skills {
                     else
                     {
                         return LevelXpTable[MAX_LEVEL_DETERMINED_IN_TABLE - 1] +
-                            (level - MAX_LEVEL_DETERMINED_IN_TABLE - 1) * LevelXpTable[MAX_LEVEL_DETERMINED_IN_TABLE - 1];
+                            (level - MAX_LEVEL_DETERMINED_IN_TABLE) * LevelXpTable[MAX_LEVEL_DETERMINED_IN_TABLE - 1];
                     }
                 }
             }

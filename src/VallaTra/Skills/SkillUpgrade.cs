@@ -19,18 +19,31 @@ namespace VallaTra.Skills
 
 		public void Setup(SkillData.CharacterSkills skills)
 		{
-			// Guards against subscribing twice, and the flag is never cleared. After OnDisable
-			// unsubscribes, a later Setup call does not resubscribe.
-			if (setuped)
+			// The same skills again change nothing; other skills (after a load, or a pooled body
+			// set up anew) replace the old ones and their subscription.
+			if (setuped && this.skills == skills)
 			{
 				return;
 			}
+			OnDisable();
 			this.skills = skills;
 			skills.SkillPointsChanged += SetupUpgrades;
 			SetupUpgrades();
 			setuped = true;
 			UpgradeController.Upgraded += SetupUpgrades;
 			GetComponent<CustomizationMate>().Setup(skills);
+		}
+
+		/// <summary>
+		/// After Setup, a re-enable subscribes again to what OnDisable removed.
+		/// </summary>
+		private void OnEnable()
+		{
+			if (setuped)
+			{
+				skills.SkillPointsChanged += SetupUpgrades;
+				UpgradeController.Upgraded += SetupUpgrades;
+			}
 		}
 
 		private void OnDisable()

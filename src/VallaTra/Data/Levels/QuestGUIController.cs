@@ -21,6 +21,7 @@ namespace VallaTra.Data.Levels {
         private Button cancelButton;
         [SerializeField]
         private RawImage giverAvatar;
+        private Texture2D giverTexture;
 
         [Header("Lose window")]
         [SerializeField]
@@ -42,7 +43,12 @@ namespace VallaTra.Data.Levels {
             timeController.Pause();
             questProposalWindow.SetActive(true);
             questText.text = Singleton<LocalizationService>.Instance.GetTextByKey(quest.description);
-            giverAvatar.texture = SetupAvatar(avatarCamera);
+            if (giverTexture != null)
+            {
+                // The picture of the last proposal is freed before a new one replaces it.
+                Destroy(giverTexture);
+            }
+            giverAvatar.texture = giverTexture = SetupAvatar(avatarCamera);
             acceptButton.onClick.RemoveAllListeners();
             acceptButton.onClick.AddListener(() => {
                 StartQuest(questController, quest);

@@ -102,8 +102,7 @@ namespace VallaTra.Menu.Customization
             {
                 while (true)
                 {
-                    // fixedDeltaTime does scale with timeScale.
-                    rotationObj.Rotate(Vector3.up, -Time.fixedDeltaTime * rotationSpeed);
+                    rotationObj.Rotate(Vector3.up, -Time.fixedUnscaledDeltaTime * rotationSpeed);
                     yield return null;
                 }
             }

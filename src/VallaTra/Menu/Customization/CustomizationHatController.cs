@@ -11,6 +11,7 @@ namespace VallaTra.Menu.Customization
     {
         [SerializeField]
         private Transform playerHead;
+        private Material dressMaterial;
 
         protected override void Awake()
         {
@@ -26,9 +27,13 @@ namespace VallaTra.Menu.Customization
         {
             if (instantiatedDress != null)
             {
-                // The previous preview hat is destroyed before a new one is created, so only one
-                // is ever attached.
+                // The previous preview hat, with the material copied for it, is destroyed before a
+                // new one is created, so only one is ever attached.
                 Destroy(instantiatedDress);
+                if (dressMaterial != null)
+                {
+                    Destroy(dressMaterial);
+                }
             }
 
             if (data.hats[hatNum] != null && data.hats[hatNum].obj != null)
@@ -37,7 +42,8 @@ namespace VallaTra.Menu.Customization
                 if (data.hats[hatNum].material != null)
                 {
                     // The material is copied so changes do not affect the shared asset.
-                    instantiatedDress.GetComponentInChildren<MeshRenderer>().material = new Material(data.hats[hatNum].material);
+                    dressMaterial = new Material(data.hats[hatNum].material);
+                    instantiatedDress.GetComponentInChildren<MeshRenderer>().material = dressMaterial;
                 }
             }
         }

@@ -54,7 +54,7 @@ namespace VallaTra.Menu.Customization
             data = Singleton<GameData>.Instance.customiztionData;
             moneyData = Singleton<GameData>.Instance.moneyData;
             saveData = Singleton<GameData>.Instance.saveData;
-            // Closing the menu saves and resumes time. It then resets the browsing index to the
+            // Closing the menu saves and resumes time. It then redraws the browser on the
             // equipped skin and pops the panel in with a scale tween. SetUpdate(true) lets the
             // tween run even when time is paused.
             customizationElement.onClick.AddListener(() =>
@@ -62,7 +62,7 @@ namespace VallaTra.Menu.Customization
                 Singleton<GameData>.Instance.saveData.Save();
                 EnableMenu(false);
                 gameTime.Resume();
-                currentIndexSkin = data.skinCurrentIndex;
+                SetInitialSkin();
                 customizationRect.localScale = Vector3.zero;
                 customizationRect.DOScale(1, 0.5f)
                 .SetUpdate(true)

@@ -44,6 +44,11 @@ namespace VallaTra.Menu.Customization
             RenderTexture rt = new RenderTexture(width, height, 24);
             camera.targetTexture = rt;
 
+            if (playerTexture != null)
+            {
+                // The picture of the last rebuild is freed before a new one replaces it.
+                Destroy(playerTexture);
+            }
             playerTexture = new Texture2D(width, height, TextureFormat.ARGB32, false);
             camera.Render();
             // ReadPixels copies from the active render texture, so the texture must be made active

@@ -35,9 +35,8 @@ namespace VallaTra.Menu.FreePrize
             }
             get
             {
-                // With no saved value the fallback is the text of a one-hour TimeSpan, which
-                // DateTime.Parse reads as today at 01:00.
-                return DateTime.Parse(PlayerPrefs.GetString("freePrize", (DateTime.Now - DateTime.Now.Subtract(TimeSpan.FromHours(1))).ToString()));
+                // With no saved value the fallback is one hour ago, so the first prize is ready.
+                return DateTime.Parse(PlayerPrefs.GetString("freePrize", DateTime.Now.Subtract(TimeSpan.FromHours(1)).ToString()));
             }
         }
 
@@ -111,6 +110,8 @@ namespace VallaTra.Menu.FreePrize
         {
             rewardObject.SetActive(true);
             LastReward = DateTime.Now;
+            // Closed at once, so a second tap before the next timer tick pays nothing.
+            getRewardButton.interactable = false;
             // Unity's integer Range excludes the maximum, so the defaults give 20 to 59 coins.
             var prize = UnityEngine.Random.Range(minPrize, maxPrize);
             Singleton<GameData>.Instance.moneyData.Money += prize;

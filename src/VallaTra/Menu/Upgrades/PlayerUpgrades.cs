@@ -51,8 +51,20 @@ namespace VallaTra.Menu.Upgrades {
             
         }
         /// <summary>
-        /// The handlers are registered in Start, so they are removed here to keep disabled objects
-        /// from receiving static events.
+        /// The handlers are registered in Start; a later enable adds back what OnDisable removed.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (skillData != null)
+            {
+                UpgradeController.Upgraded += CalculatePlayerStats;
+                skillData.characters.Added += CalculatePlayerStats;
+                skillData.characters.Removed += CalculatePlayerStats;
+            }
+        }
+
+        /// <summary>
+        /// Removed here to keep disabled objects from receiving static events.
         /// </summary>
         private void OnDisable()
         {
