@@ -111,7 +111,7 @@ namespace VallaTra.Game
             enemy = FindObjectOfType<Player>();
 
             // Combined mask so one downward raycast can detect both ground and water.
-            groundAndWaterMask = (int)waterMask | (int)groundMask;
+            groundAndWaterMask = waterMask | groundMask;
         }
 
         protected virtual void OnEnable()

@@ -66,16 +66,16 @@ namespace VallaTra.Skills
 			UpgradeData upgradeData = Singleton<GameData>.Instance.upgradeData;
 			// Example: 2 life points and shop level 3 give 30 + 10 + 6 = 46 max health, and
 			// current health refills to that.
-			component.maxHealth = 30f + (float)skills.LifeSkillPoints * 5f + (float)upgradeData.GetUpgradeByName("lifeUpgradeName").CurrentUpgradeLevel * 2f;
+			component.maxHealth = 30f + skills.LifeSkillPoints * 5f + upgradeData.GetUpgradeByName("lifeUpgradeName").CurrentUpgradeLevel * 2f;
 			component.health = component.maxHealth;
-			component.damage = 0.5f + (float)skills.AttackSkillPoints * 0.5f + (float)upgradeData.GetUpgradeByName("powerUpgrName").CurrentUpgradeLevel * 0.2f;
-			float num = (float)upgradeData.GetUpgradeByName("runnerUpgrName").CurrentUpgradeLevel * 0.1f;
+			component.damage = 0.5f + skills.AttackSkillPoints * 0.5f + upgradeData.GetUpgradeByName("powerUpgrName").CurrentUpgradeLevel * 0.2f;
+			float num = upgradeData.GetUpgradeByName("runnerUpgrName").CurrentUpgradeLevel * 0.1f;
 			Animal component2 = GetComponent<Animal>();
 			// The same speed offset goes to walk, trot and run, e.g. 3 energy points plus runner
 			// level 2 gives 0.6 + 0.2 = 0.8.
-			component2.walkSpeed.position = (float)skills.EnergySkillPoints * 0.2f + num;
-			component2.trotSpeed.position = (float)skills.EnergySkillPoints * 0.2f + num;
-			component2.runSpeed.position = (float)skills.EnergySkillPoints * 0.2f + num;
+			component2.walkSpeed.position = skills.EnergySkillPoints * 0.2f + num;
+			component2.trotSpeed.position = skills.EnergySkillPoints * 0.2f + num;
+			component2.runSpeed.position = skills.EnergySkillPoints * 0.2f + num;
 		}
 	}
 }

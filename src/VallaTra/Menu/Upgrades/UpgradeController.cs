@@ -178,7 +178,7 @@ namespace VallaTra.Menu.Upgrades
 
 		private float CalculateContainerHeight()
 		{
-			return (float)data.Count * (upgradePrefab.GetComponent<RectTransform>().sizeDelta.y + 30f);
+			return data.Count * (upgradePrefab.GetComponent<RectTransform>().sizeDelta.y + 30f);
 		}
 	}
 }
