@@ -120,10 +120,9 @@ namespace VallaTra.Game
         private void ChangeFoodText()
         {
             foodText.text = Singleton<GameData>.Instance.moneyData.Food.ToString();
-            var startColor = foodTextColor;
             foodText.DOColor(Color.green, 0.3f).OnComplete(() =>
             {
-                foodText.DOColor(startColor, 0.3f);
+                foodText.DOColor(foodTextColor, 0.3f);
             });
         }
 
@@ -190,10 +189,9 @@ namespace VallaTra.Game
         private void ChangeCoinsText()
         {
             coinsText.text = Singleton<GameData>.Instance.moneyData.Money.ToString();
-            var startColor = coinsTextColor;
             coinsText.DOColor(Color.green, 0.3f).OnComplete(() =>
             {
-                coinsText.DOColor(startColor, 0.3f);
+                coinsText.DOColor(coinsTextColor, 0.3f);
             });
         }
     }

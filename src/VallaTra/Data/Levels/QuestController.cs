@@ -153,8 +153,7 @@ namespace VallaTra.Data.Levels {
             }
             // The arrow gets its own list, so clearing instantiatedQuestObjects in FinishQuest
             // leaves that list intact.
-            List<GameObject> l = new List<GameObject>(instantiatedQuestObjects);
-            questArrow.Enable(l );
+            questArrow.Enable(new List<GameObject>(instantiatedQuestObjects));
         }
 
         private void CurrentQuest_InfoChanged() {
