@@ -29,13 +29,13 @@ namespace VallaTra.Family
         /// <summary>
         /// The consort is kept only when one is passed, so hiding the button does not forget it.
         /// </summary>
-        internal void ActivateButtonMakeFamily(bool v, Consort consort = null)
+        internal void ActivateButtonMakeFamily(bool active, Consort consort = null)
         {
             if (consort != null)
             {
                 probableConsort = consort;
             }
-            makeFamily.gameObject.SetActive(v);
+            makeFamily.gameObject.SetActive(active);
         }
 
         private void Start()

@@ -90,26 +90,26 @@ namespace VallaTra.Family
             if (character.charType == SkillData.CharType.Consort)
             {
                 var babies = Singleton<GameData>.Instance.skillData.GetCharsOfType(SkillData.CharType.Baby);
-                var cw = babies.Count;
+                var childCount = babies.Count;
                 var playerLvl = Singleton<GameData>.Instance.skillData.GetPlayerStats().Level;
 
                 var isEnable = false;
 
                 // Limits: first child needs level 3, second 6, third 10, fourth 20. Example: one
                 // child at level 7 enables the button.
-                if (cw < 1 && playerLvl > 2)
+                if (childCount < 1 && playerLvl > 2)
                 {
                     isEnable = true;
                 }
-                else if (cw < 2 && playerLvl > 5)
+                else if (childCount < 2 && playerLvl > 5)
                 {
                     isEnable = true;
                 }
-                else if (cw < 3 && playerLvl > 9)
+                else if (childCount < 3 && playerLvl > 9)
                 {
                     isEnable = true;
                 }
-                else if (cw < 4 && playerLvl > 19)
+                else if (childCount < 4 && playerLvl > 19)
                 {
                     isEnable = true;
                 }
@@ -120,7 +120,7 @@ namespace VallaTra.Family
 
                 // Hidden only above 4 children; with exactly 4 it stays visible and shows the
                 // error.
-                if (cw > 4)
+                if (childCount > 4)
                 {
                     makeBabyBtn.gameObject.SetActive(false);
                 }
@@ -138,7 +138,7 @@ namespace VallaTra.Family
                 {
                     makeBabyBtn.onClick.AddListener(() =>
                     {
-                        controller.ErrorMakingBaby(cw, playerLvl);
+                        controller.ErrorMakingBaby(childCount, playerLvl);
                     });
                 }
             }
@@ -234,10 +234,10 @@ namespace VallaTra.Family
         private void SetName(string name)
         {
             nameInput.text = name;
-            nameInput.onEndEdit.AddListener((string s) =>
+            nameInput.onEndEdit.AddListener((string newName) =>
             {
-                var nameLength = ValidateNameLength(s);
-                var seveIdenticName = ValidateIdenticalNames(s);
+                var nameLength = ValidateNameLength(newName);
+                var seveIdenticName = ValidateIdenticalNames(newName);
                 var errMessage = string.Empty;
                 if (!nameLength)
                 {
@@ -253,29 +253,29 @@ namespace VallaTra.Family
                 // shown together.
                 if (nameLength && seveIdenticName)
                 {
-                    character.Name = s;
-                    nameText.text = s;
+                    character.Name = newName;
+                    nameText.text = newName;
                 }
                 else
                 {
                     nameInput.text = character.Name;
-                    controller.ErrorChangingName(character, s, errMessage);
+                    controller.ErrorChangingName(character, newName, errMessage);
                 }
             });
         }
 
-        private bool ValidateIdenticalNames(string s)
+        private bool ValidateIdenticalNames(string newName)
         {
-            var names = Singleton<GameData>.Instance.skillData.characters.FindAll(c => c.Name == s);
+            var names = Singleton<GameData>.Instance.skillData.characters.FindAll(c => c.Name == newName);
             // The name is accepted if unused or used only by this same character, so saving an
             // unchanged name succeeds.
             return names.Count < 1 || (names.Count == 1 && names.First() == character);
         }
 
-        private bool ValidateNameLength(string s)
+        private bool ValidateNameLength(string newName)
         {
             // At least 2 characters; an empty or single-character name is rejected.
-            return s.Length > 1;
+            return newName.Length > 1;
         }
     }
 }

@@ -119,7 +119,7 @@ namespace VallaTra.Family
             familyController.MakeBaby();
         }
 
-        internal void ErrorChangingName(SkillData.CharacterSkills character, string s, string errMessage)
+        internal void ErrorChangingName(SkillData.CharacterSkills character, string newName, string errMessage)
         {
             textMessage.WriteRealtime(errMessage);
         }

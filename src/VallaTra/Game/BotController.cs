@@ -119,7 +119,7 @@ namespace VallaTra.Game
             newBot.spawner = this;
         }
 
-        private Vector3? FindPositionForSpawn(string car)
+        private Vector3? FindPositionForSpawn(string botName)
         {
             // Makes up to 50 random tries; returns null when none lands in the ring on an allowed
             // layer, and that tick spawns nothing.

@@ -54,9 +54,9 @@ namespace VallaTra.Game
             SoundController.Instance.Play(Sounds[Random.Range(0, Sounds.Length)], Random.Range(0.8f, 1.2f), Random.Range(0.8f, 1.2f));
         }
 
-        private IEnumerator DestroyRigidbody(float v, Rigidbody rb)
+        private IEnumerator DestroyRigidbody(float delay, Rigidbody rb)
         {
-            yield return new WaitForSeconds(v);
+            yield return new WaitForSeconds(delay);
             if (rb != null)
             {
                 Destroy(rb);

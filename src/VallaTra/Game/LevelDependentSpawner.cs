@@ -207,7 +207,7 @@ namespace VallaTra.Game
         /// Up to 50 attempts to find a point in the ring, measured flat on XZ, that lands on a
         /// layer in allowToSpawnMask.
         /// </summary>
-        private Vector3? FindPositionForSpawn(string car)
+        private Vector3? FindPositionForSpawn(string botName)
         {
             for (var a = 50; a > 0; a--)
             {

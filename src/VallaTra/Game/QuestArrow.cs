@@ -97,20 +97,18 @@ namespace VallaTra.Game
 
         private Transform CalculateTarget()
         {
-            var minSqrDist = float.MaxValue;
+            var minDist = float.MaxValue;
             var playerPos = arrowTransform.position;
             IArrowTarget targetComponent = null;
             Transform target = null;
             for (int i = 0; i < targets.Count; i++)
             {
-                // Despite the name this is a plain distance, and it is compared with DistDrawArrow
-                // in world units.
-                var sqrDist = Vector3.Distance(playerPos, targets[i].GetTransform().position);
-                if (targets[i].IsActive && sqrDist < minSqrDist)
+                var dist = Vector3.Distance(playerPos, targets[i].GetTransform().position);
+                if (targets[i].IsActive && dist < minDist)
                 {
                     targetComponent = targets[i];
                     target = targets[i].GetTransform();
-                    minSqrDist = sqrDist;
+                    minDist = dist;
                 }
             }
 
@@ -118,7 +116,7 @@ namespace VallaTra.Game
             {
                 // The arrow is shown only while farther than the target's threshold, e.g. hidden
                 // within 7 units for the default.
-                arrowTransform.gameObject.SetActive(minSqrDist > targetComponent.DistDrawArrow);
+                arrowTransform.gameObject.SetActive(minDist > targetComponent.DistDrawArrow);
             }
             else
             {

@@ -26,11 +26,11 @@ namespace VallaTra.Game
             // Contains matches any tag holding the word, not only the exact tag.
             if (other.tag.Contains("Player"))
             {
-                var component = GetComponent<IArrowTarget>();
-                if (component != null)
+                var arrowTarget = GetComponent<IArrowTarget>();
+                if (arrowTarget != null)
                 {
                     // Deactivates its arrow target so the quest arrow skips this item.
-                    component.IsActive = false;
+                    arrowTarget.IsActive = false;
                 }
 
                 popupController.Show(transform.position, "+1", popupColor, 2, 0);

@@ -35,10 +35,10 @@ namespace VallaTra.Game
                 if (destroyed)
                     return;
 
-                var component = GetComponent<IArrowTarget>();
-                if (component != null)
+                var arrowTarget = GetComponent<IArrowTarget>();
+                if (arrowTarget != null)
                 {
-                    component.IsActive = false;
+                    arrowTarget.IsActive = false;
                 }
 
                 if (showPopup)
@@ -56,13 +56,13 @@ namespace VallaTra.Game
                     ForceMode.Impulse);
 
                 destroyed = true;
-                StartCoroutine(DestroyRigidbody(3, rb));
+                StartCoroutine(HideAfter(3, rb));
             }
         }
 
-        private IEnumerator DestroyRigidbody(float v, Rigidbody rb)
+        private IEnumerator HideAfter(float delay, Rigidbody rb)
         {
-            yield return new WaitForSeconds(v);
+            yield return new WaitForSeconds(delay);
             if (rb != null)
             {
                 gameObject.SetActive(false);

@@ -57,25 +57,25 @@ namespace VallaTra.Skills
 
 		private void SetupUpgrades()
 		{
-			ConsortFamily component = GetComponent<ConsortFamily>();
-			if (component == null)
+			ConsortFamily consortFamily = GetComponent<ConsortFamily>();
+			if (consortFamily == null)
 			{
 				// Adds the stats component on demand so members without one still get stats.
-				component = gameObject.AddComponent<ConsortFamily>();
+				consortFamily = gameObject.AddComponent<ConsortFamily>();
 			}
 			UpgradeData upgradeData = Singleton<GameData>.Instance.upgradeData;
 			// Example: 2 life points and shop level 3 give 30 + 10 + 6 = 46 max health, and
 			// current health refills to that.
-			component.maxHealth = 30f + skills.LifeSkillPoints * 5f + upgradeData.GetUpgradeByName("lifeUpgradeName").CurrentUpgradeLevel * 2f;
-			component.health = component.maxHealth;
-			component.damage = 0.5f + skills.AttackSkillPoints * 0.5f + upgradeData.GetUpgradeByName("powerUpgrName").CurrentUpgradeLevel * 0.2f;
-			float num = upgradeData.GetUpgradeByName("runnerUpgrName").CurrentUpgradeLevel * 0.1f;
-			Animal component2 = GetComponent<Animal>();
+			consortFamily.maxHealth = 30f + skills.LifeSkillPoints * 5f + upgradeData.GetUpgradeByName("lifeUpgradeName").CurrentUpgradeLevel * 2f;
+			consortFamily.health = consortFamily.maxHealth;
+			consortFamily.damage = 0.5f + skills.AttackSkillPoints * 0.5f + upgradeData.GetUpgradeByName("powerUpgrName").CurrentUpgradeLevel * 0.2f;
+			float additionalEnergySpeed = upgradeData.GetUpgradeByName("runnerUpgrName").CurrentUpgradeLevel * 0.1f;
+			Animal animal = GetComponent<Animal>();
 			// The same speed offset goes to walk, trot and run, e.g. 3 energy points plus runner
 			// level 2 gives 0.6 + 0.2 = 0.8.
-			component2.walkSpeed.position = skills.EnergySkillPoints * 0.2f + num;
-			component2.trotSpeed.position = skills.EnergySkillPoints * 0.2f + num;
-			component2.runSpeed.position = skills.EnergySkillPoints * 0.2f + num;
+			animal.walkSpeed.position = skills.EnergySkillPoints * 0.2f + additionalEnergySpeed;
+			animal.trotSpeed.position = skills.EnergySkillPoints * 0.2f + additionalEnergySpeed;
+			animal.runSpeed.position = skills.EnergySkillPoints * 0.2f + additionalEnergySpeed;
 		}
 	}
 }

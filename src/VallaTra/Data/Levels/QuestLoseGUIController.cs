@@ -25,14 +25,14 @@ namespace VallaTra.Data.Levels {
         /// Pauses game time. SetUpdate(true) makes the continue button grow on unscaled time, so it
         /// still animates while paused. Continue resumes time and hides the window.
         /// </summary>
-        internal void Show(string v) {
+        internal void Show(string message) {
             gameTime.Pause();
             loseGUIwindow.SetActive(true);
-            loseText.text = v;
+            loseText.text = message;
 
-            var tr2 = continueButton.GetComponent<RectTransform>();
-            tr2.localScale = Vector3.zero;
-            tr2.DOScale(1, 1).SetUpdate(true).SetDelay(0.5f);
+            var buttonRect = continueButton.GetComponent<RectTransform>();
+            buttonRect.localScale = Vector3.zero;
+            buttonRect.DOScale(1, 1).SetUpdate(true).SetDelay(0.5f);
         }
     }
 }

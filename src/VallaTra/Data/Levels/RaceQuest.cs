@@ -50,7 +50,7 @@ namespace VallaTra.Data.Levels {
             StartAnimationCountdown(countdownText);
         }
 
-        IEnumerator EnablePlayerInputAfter(MalbersInput input, float v) {
+        IEnumerator EnablePlayerInputAfter(MalbersInput input, float delay) {
             // The 3 seconds match the countdown: "3" is full at 0.8s, "2" at 1.8s and "1" at 2.8s,
             // and the start text begins at 3.0s.
             yield return new WaitForSeconds(3);

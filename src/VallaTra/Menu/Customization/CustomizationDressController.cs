@@ -148,9 +148,9 @@ namespace VallaTra.Menu.Customization
         /// true turns on money-driven redraws and redraws now; false puts the saved item back and
         /// turns redraws off.
         /// </summary>
-        internal void Refresh(bool v)
+        internal void Refresh(bool menuOpen)
         {
-            if (v)
+            if (menuOpen)
             {
                 updateDress = true;
                 RedrawItems();

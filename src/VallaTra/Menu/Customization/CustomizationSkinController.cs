@@ -89,9 +89,9 @@ namespace VallaTra.Menu.Customization
             {
                 // The reward is 40 times the economy upgrade level, with a floor of level 1. For
                 // example, level 0 gives 40 and level 3 gives 120.
-                int moneyBalance = Singleton<GameData>.Instance.upgradeData.GetUpgradeByName("economyUpgrName").CurrentUpgradeLevel;
-                if (moneyBalance < 1) moneyBalance = 1;
-                Singleton<GameData>.Instance.moneyData.Money += 40 * moneyBalance;
+                int multiplier = Singleton<GameData>.Instance.upgradeData.GetUpgradeByName("economyUpgrName").CurrentUpgradeLevel;
+                if (multiplier < 1) multiplier = 1;
+                Singleton<GameData>.Instance.moneyData.Money += 40 * multiplier;
             });
         }
 
@@ -116,10 +116,10 @@ namespace VallaTra.Menu.Customization
         }
 
 
-        private void EnableMenu(bool v)
+        private void EnableMenu(bool enable)
         {
-            customizationMenu.SetActive(v);
-            if (v)
+            customizationMenu.SetActive(enable);
+            if (enable)
             {
                 imageCamera.enabled = true;
                 hatDress.Refresh(true);

@@ -68,17 +68,17 @@ namespace VallaTra.Menu.Settings
 
 		private void SetAudioSettings(SoundState state)
 		{
-			int num;
+			int volume;
 			if (state == SoundState.On)
 			{
-				num = 1;
+				volume = 1;
 			}
 			else
 			{
-				num = 0;
+				volume = 0;
 			}
 			// AudioListener.volume is global, so this mutes or unmutes every source at once.
-			AudioListener.volume = num;
+			AudioListener.volume = volume;
 		}
 	}
 }

@@ -113,10 +113,10 @@ namespace VallaTra.Menu.Upgrades {
             currentHunterChanceToGetMoreFood = startHunterChanceToGetMoreFood + upgrades.GetUpgradeByName("hunterUpgrName").CurrentUpgradeLevel * 0.2f;
             // Example: power level 2 and 2 attack points give 1 + 1 + 1 = 3.
             animal.attackStrength = startAttackStrength + upgrades.GetUpgradeByName("powerUpgrName").CurrentUpgradeLevel * 0.5f + player.AttackSkillPoints * 0.5f;
-            float AdditionalEnergySpeed = upgrades.GetUpgradeByName("runnerUpgrName").CurrentUpgradeLevel * 0.1f;
-            animal.walkSpeed.position = player.EnergySkillPoints * 0.2f + AdditionalEnergySpeed;
-            animal.trotSpeed.position = player.EnergySkillPoints * 0.2f + AdditionalEnergySpeed;
-            animal.runSpeed.position = player.EnergySkillPoints * 0.2f + AdditionalEnergySpeed;
+            float additionalEnergySpeed = upgrades.GetUpgradeByName("runnerUpgrName").CurrentUpgradeLevel * 0.1f;
+            animal.walkSpeed.position = player.EnergySkillPoints * 0.2f + additionalEnergySpeed;
+            animal.trotSpeed.position = player.EnergySkillPoints * 0.2f + additionalEnergySpeed;
+            animal.runSpeed.position = player.EnergySkillPoints * 0.2f + additionalEnergySpeed;
         }
     }
 }

@@ -131,11 +131,11 @@ namespace VallaTra.Menu.Upgrades
 
 			foreach (UpgradeData.UpgradeInfo element in data)
 			{
-				GameObject gameObject = Instantiate(upgradePrefab, container, false);
-				upgradesElementList.Add(gameObject);
-				UpgradeElement component = gameObject.GetComponent<UpgradeElement>();
-				component.upgradeControllerRef = this;
-				component.SetupUpgrade(element);
+				GameObject go = Instantiate(upgradePrefab, container, false);
+				upgradesElementList.Add(go);
+				UpgradeElement upgradeElement = go.GetComponent<UpgradeElement>();
+				upgradeElement.upgradeControllerRef = this;
+				upgradeElement.SetupUpgrade(element);
 			}
 
             // The multiplier is captured when the list is rebuilt. A rebuild follows every
