@@ -53,7 +53,7 @@ namespace VallaTra.Data.Levels {
         IEnumerator EnablePlayerInputAfter(MalbersInput input, float delay) {
             // The 3 seconds match the countdown: "3" is full at 0.8s, "2" at 1.8s and "1" at 2.8s,
             // and the start text begins at 3.0s.
-            yield return new WaitForSeconds(3);
+            yield return new WaitForSeconds(delay);
             input.enabled = true;
         }
 
